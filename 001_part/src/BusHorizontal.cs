@@ -58,7 +58,10 @@ public class BusHorizontal : BaseObstacle
 		if (base.transform.position.z <= -100)
 		{
 			if (this.countTheDodge)
+			{
+				MissionManager.Instance.TrackDodgeBarriers(1);
 				this.countTheDodge = false;
+			}
 			destroy();
 		}
 

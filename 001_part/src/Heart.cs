@@ -84,6 +84,7 @@ public class Heart : BaseObstacle
 			collected = true;
 			MissionManager.Instance.TrackCollectHearts(1);
 			Core.Singleton<Wallet>.Instance.HeartCount += 1;
+			Core.Singleton<Metrics>.Instance.OneTimeHeartsCollected += 1;
 			soundController.arkCellCollected();
 			powerupCollectFX.SetActive(true);
 			destroy();

@@ -19,7 +19,7 @@ public class RampScript : BaseObstacle
     [System.NonSerialized]
     public static float RAMP_LENGTH = -1f;
 
-    public override void Update()
+    public virtual void Update()
     {
         // Example: a ramp length of 20 gives a threshold of z < -35, so the ramp is freed 1.75
         // ramp lengths behind the origin.
@@ -30,7 +30,7 @@ public class RampScript : BaseObstacle
         
     }
 
-    public override void destroy()
+    public virtual void destroy()
     {
 
         base.free();

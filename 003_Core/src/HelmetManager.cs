@@ -147,6 +147,7 @@ public class HelmetManager : Singleton<HelmetManager> {
 			Wallet.Instance.HelmetCount++;
 
 			Metrics.Instance.HelmetsBought++;
+			MissionManager.Instance.TrackBuyHelmet(1);
 		}
 		else {
 			throw new Wallet.NotEnoughResourcesException(); 

@@ -19,6 +19,7 @@ public class Init : Core.Init {
 		RideIndiaConfig rideIndiaConfig = RideIndiaConfig.Instance;
 		LocalNotificationManager localNotificationManager = LocalNotificationManager.Instance;
 		MissionManager missionManager = MissionManager.Instance;
+		RunByRunData runByRunData = RunByRunData.Instance;
 		AdManager adManager = AdManager.Instance;
 		// Character, vehicle and helmet managers come after GameStateManager, which their
 		// selection setters query.

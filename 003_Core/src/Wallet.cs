@@ -224,9 +224,8 @@ public class Wallet : Core.Singleton<Wallet>
                 }
                 else
                 {
-                    // These counters go down by the number used, e.g. using 2 helmets adds -2.
-                    Metrics.Instance.HelmetsUsed -= (helmetCount - value);
-                    Metrics.Instance.oneTimeHelmetsUsed -= (helmetCount - value);
+                    Metrics.Instance.HelmetsUsed += (helmetCount - value);
+                    Metrics.Instance.oneTimeHelmetsUsed += (helmetCount - value);
                 }
             }
 

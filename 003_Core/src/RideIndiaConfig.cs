@@ -1,0 +1,10 @@
+using UnityEngine;
+using Core;
+
+/// <summary>
+/// Empty singleton with no members.
+/// </summary>
+public class RideIndiaConfig : Singleton<RideIndiaConfig> {
+
+
+}
