@@ -1,6 +1,8 @@
 // The start: plays the Unity player's part. It builds the scene, steps frames at 1/60 s and reads
 // one command a line from standard input until the input ends, then quits as the player quits.
 using System;
+using System.Collections;
+using System.Reflection;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -56,15 +58,7 @@ public static class Program
 					new Touch { position = at, phase = TouchPhase.Ended, tapCount = count });
 				break;
 			case "click":
-				GameObject target = Find(words[1]);
-				if (words.Length > 3)
-				{
-					target.SendMessage(words[2], Argument(words[3]));
-				}
-				else
-				{
-					target.SendMessage(words[2]);
-				}
+				Click(Find(words[1]), words[2], words.Skip(3).ToArray());
 				Frames(1);
 				break;
 			case "open":
@@ -85,7 +79,13 @@ public static class Program
 				break;
 			case "show":
 				GameObject shown = Find(words[1]);
-				Console.WriteLine("  " + shown.name + (shown.activeInHierarchy ? "" : " (hidden)") + " at " + shown.transform.position);
+				Console.WriteLine("  " + shown.name + (shown.activeInHierarchy ? "" : " (hidden)") + " at " + shown.transform.position + ", " + shown.transform.childCount + " children");
+				foreach (Component c in shown.GetComponents<Component>().Where(c => !(c is Transform)))
+				{
+					Console.WriteLine("  " + c.GetType().Name + ": " + string.Join(" ", c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
+						.Where(f => f.FieldType.IsPrimitive || f.FieldType == typeof(string))
+						.Select(f => f.Name + "=" + Convert.ToString(f.GetValue(c), CultureInfo.InvariantCulture))));
+				}
 				Show(shown.transform, "");
 				break;
 			default:
@@ -104,17 +104,52 @@ public static class Program
 		return go;
 	}
 
-	static object Argument(string word)
+	/// <summary>Calls the method on the object's scripts, as SendMessage does, and prints what it returns.</summary>
+	static void Click(GameObject target, string method, string[] args)
 	{
-		if (int.TryParse(word, out int i))
+		bool received = false;
+		foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
 		{
-			return i;
+			for (Type t = script.GetType(); null != t && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+				if (null == m)
+				{
+					continue;
+				}
+				object[] values = m.GetParameters().Select((p, i) => p.ParameterType == typeof(Parse.ParseConfig)
+					? Parse.ParseConfig.GetAsync().Result
+					: Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+				object result;
+				try
+				{
+					result = m.Invoke(script, values);
+				}
+				catch (TargetInvocationException e)
+				{
+					throw e.InnerException;
+				}
+				if (result is IEnumerator routine)
+				{
+					script.StartCoroutine(routine);
+				}
+				else if (result is IEnumerable items && !(result is string))
+				{
+					Console.WriteLine("  = " + string.Join(" ", items.Cast<object>()));
+				}
+				else if (m.ReturnType != typeof(void))
+				{
+					Console.WriteLine("  = " + result);
+				}
+				received = true;
+				break;
+			}
 		}
-		if (float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float f))
+		if (!received)
 		{
-			return f;
+			Console.WriteLine("no method " + method + " with " + args.Length + " arguments on " + target.name);
 		}
-		return word;
 	}
 
 	static void Frames(int n)

@@ -16,6 +16,12 @@ public static class Scene
 	/// <summary>An object of the scene by name, active or not.</summary>
 	public static GameObject Get(string name)
 	{
+		string[] path = name.Split(new[] { '/' }, 2);
+		if (path.Length > 1)
+		{
+			Transform found = Get(path[0]) ? Get(path[0]).transform.Find(path[1]) : null;
+			return found ? found.gameObject : null;
+		}
 		foreach (GameObject root in roots.Where(r => r))
 		{
 			if (root.name == name)
@@ -349,6 +355,9 @@ public static class Scene
 		GameObject skew = Make("SkewUI");
 		SkewUI skewUI = Add<SkewUI>(skew);
 		skewUI.sprite = BlankSprite();
+		skewUI.rectTransform.sizeDelta = new Vector2(200, 60);
+		skewUI.leftTopH = 20;
+		skewUI.rightButtomH = -20;
 		startActive.AddRange(new[] { share, skew });
 
 		foreach (GameObject go in startActive)

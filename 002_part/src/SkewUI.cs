@@ -100,12 +100,10 @@ public class SkewUI : UnityEngine.UI.Image {
 		item.position = new Vector2 (vector2.x + rightButtomH, vector.y + rightButtomV);
 		item.uv0 = vectorRightDown;
 		vbo.Add (item);
-		// The top corners take their vertical offsets crosswise: the right corner uses leftTopV
-		// and the left corner rightTopV.
-		item.position = new Vector2 (vector2.x + rightTopH, vector2.y + leftTopV);
+		item.position = new Vector2 (vector2.x + rightTopH, vector2.y + rightTopV);
 		item.uv0 = vectorRightUp;
 		vbo.Add (item);
-		item.position = new Vector2 (vector.x + leftTopH, vector2.y + rightTopV);
+		item.position = new Vector2 (vector.x + leftTopH, vector2.y + leftTopV);
 		item.uv0 = vectorLeftUp;
 		vbo.Add (item);
 	}

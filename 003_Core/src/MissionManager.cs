@@ -109,6 +109,40 @@ public class MissionManager : MissionManagerBase
         {
         }
 
+        // These names must match the strings passed to UpdateMission by the Track methods.
+        // IsValidTaskType checks Parse data against this list.
+        taskTypes.Clear();
+        taskTypes.Add("Jump");
+        taskTypes.Add("Slide");
+        taskTypes.Add("EnableHelmet");
+        taskTypes.Add("CollectCoins");
+        taskTypes.Add("CollectMagnets");
+        taskTypes.Add("UseHelmetWithoutCrashing");
+        taskTypes.Add("DodgeBarriers");
+        taskTypes.Add("SkipTask");
+        taskTypes.Add("SlideAndDestroyObstacles");
+        taskTypes.Add("TakeFlyOvers");
+        taskTypes.Add("UseHearts");
+        taskTypes.Add("HitThief");
+        taskTypes.Add("NewHighScore");
+        taskTypes.Add("MoveLeft");
+        taskTypes.Add("MoveRight");
+        taskTypes.Add("BuyHelmet");
+        taskTypes.Add("SlideUnderTrailer");
+        taskTypes.Add("CrashWithHelmet");
+        taskTypes.Add("Score");
+        taskTypes.Add("CollectHearts");
+        taskTypes.Add("UpgradeMagnetToLevel");
+        taskTypes.Add("UpgradeFlyOverToLevel");
+        taskTypes.Add("UnlockedCharacters");
+        taskTypes.Add("UnlockedVehicles");
+        taskTypes.Add("UpgradeHelmetsToLevel");
+        taskTypes.Add("UnlockedHelmets");
+        taskTypes.Add("UseSaveMe");
+        taskTypes.Add("SlideUnderCop");
+        taskTypes.Add("SpendCoins");
+        taskTypes.Add("AcquireHelmets");
+
         // The flag is set only after OnGameFirstLaunch returns, so the built-in missions are
         // written to PlayerPrefs before the load below reads them back. If the flag were set
         // first, a failure inside OnGameFirstLaunch would leave the game with no stored missions.
@@ -347,49 +381,15 @@ public class MissionManager : MissionManagerBase
             { "14", "Use 3 Helmets in one run,EnableHelmet,3,Increment,TRUE,1600,Collect 10 Magnets,CollectMagnets,10,Increment,FALSE,1600,Get a score of 25000 in one run,Score,25000,Overwrite,TRUE,1600,CoinMultiplier:MysteryBox" },
             { "15", "Use 3 Hearts,UseHearts,3,Increment,FALSE,1700,Buy 15 Helmets,BuyHelmet,15,Increment,FALSE,1700,Upgrade Magnet to level 3,UpgradeMagnetToLevel,3,Overwrite,FALSE,4700,CoinMultiplier:MysteryBox" },                        
             { "16", "Slide and destroy 30 obstacles,SlideAndDestroyObstacles,30,Increment,FALSE,1800,Take flyover 5 times,TakeFlyOvers,5,Increment,FALSE,1800,Collect 4000 Coins,CollectCoins,4000,Increment,FALSE,1800,CoinMultiplier:MysteryBox" },
-            { "17", "Use 2 Hearts,UseHearts,2,Increment,FALSE,1900,Slide under cop 30 times,SlideUnderCop,30,Increment,FALSE,1900,Upgrade flyover to level 3,UpgradeFlyOverToLevel,3,Increment,FALSE,4700,CoinMultiplier:MysteryBox" },
+            { "17", "Use 2 Hearts,UseHearts,2,Increment,FALSE,1900,Slide under cop 30 times,SlideUnderCop,30,Increment,FALSE,1900,Upgrade flyover to level 3,UpgradeFlyOverToLevel,3,Overwrite,FALSE,4700,CoinMultiplier:MysteryBox" },
             { "18", "Dodge 150 barriers,DodgeBarriers,150,Increment,FALSE,2000,Use Skip Task Once,SkipTask,1,Increment,FALSE,2000,Get a Score of 30000 in one run,Score,30000,Overwrite,TRUE,2000,CoinMultiplier:MysteryBox" },
             { "19", "Use 5 Hearts,UseHearts,5,Increment,FALSE,2100,Collect 15 Magnets,CollectMagnets,15,Increment,FALSE,2100,Upgrade Helmets to level 3,UpgradeHelmetsToLevel,3,Overwrite,FALSE,4700,CoinMultiplier:MysteryBox" },
             { "20", "Slide under cop 30 times in one run,SlideUnderCop,30,Increment,TRUE,2200,Acquire 20 Helmets,AcquireHelmets,20,Increment,FALSE,2200,Have 3 unlocked vehicles,UnlockedVehicles,3,Overwrite,FALSE,13000,CoinMultiplier:MysteryBox" },
             { "21", "Slide and destroy 100 obstacles,SlideAndDestroyObstacles,100,Increment,FALSE,2300,Use 10 Hearts,UseHearts,10,Increment,FALSE,2300,Upgrade Magnet to level 4,UpgradeMagnetToLevel,4,Overwrite,FALSE,13000,CoinMultiplier:MysteryBox" },
             { "22", "Ride the flyover 5 times in one run,TakeFlyOvers,5,Increment,TRUE,2400,Have 4 unlocked characters,UnlockedCharacters,4,Overwrite,FALSE,9000,Buy 30 Helmets,BuyHelmet,30,Increment,FALSE,2400,CoinMultiplier:MysteryBox" },
             { "23", "Beat your own High Score!,NewHighScore,1,Increment,FALSE,2500,Slide under cop 50 times,SlideUnderCop,50,Increment,FALSE,2500,Have 4 unlocked vehicles,UnlockedVehicles,4,Overwrite,FALSE,13000,CoinMultiplier:MysteryBox" },
-            { "24", "Use 15 Hearts,UseHearts,15,Increment,FALSE,2600,Collect 20 Magnets,CollectMagnets,5,Increment,FALSE,2600,Have 5 unlocked characters,UnlockedCharacters,5,Overwrite,FALSE,13000,CoinMultiplier:MysteryBox" },
+            { "24", "Use 15 Hearts,UseHearts,15,Increment,FALSE,2600,Collect 20 Magnets,CollectMagnets,20,Increment,FALSE,2600,Have 5 unlocked characters,UnlockedCharacters,5,Overwrite,FALSE,13000,CoinMultiplier:MysteryBox" },
         };
-
-        // These names must match the strings passed to UpdateMission by the Track methods.
-        // IsValidTaskType checks Parse data against this list.
-        taskTypes.Clear();
-        taskTypes.Add("Jump");
-        taskTypes.Add("Slide");
-        taskTypes.Add("EnableHelmet");
-        taskTypes.Add("CollectCoins");
-        taskTypes.Add("CollectMagnets");
-        taskTypes.Add("UseHelmetWithoutCrashing");
-        taskTypes.Add("DodgeBarriers");
-        taskTypes.Add("SkipTask");
-        taskTypes.Add("SlideAndDestroyObstacles");
-        taskTypes.Add("TakeFlyOvers");
-        taskTypes.Add("UseHearts");
-        taskTypes.Add("HitThief");
-        taskTypes.Add("NewHighScore");
-        taskTypes.Add("MoveLeft");
-        taskTypes.Add("MoveRight");
-        taskTypes.Add("BuyHelmet");
-        taskTypes.Add("SlideUnderTrailer");
-        taskTypes.Add("CrashWithHelmet");
-        taskTypes.Add("Score");
-        taskTypes.Add("CollectHearts");
-        taskTypes.Add("UpgradeMagnetToLevel");
-        taskTypes.Add("UpgradeFlyOverToLevel");
-        taskTypes.Add("UnlockedCharacters");
-        taskTypes.Add("UnlockedVehicles");
-        taskTypes.Add("UpgradeHelmetsToLevel");
-        taskTypes.Add("UnlockedHelmets");
-        taskTypes.Add("UseSaveMe");
-        taskTypes.Add("SlideUnderCop");
-        taskTypes.Add("SpendCoins");
-        taskTypes.Add("AcquireHelmets");
 
         CreateObjectsFromRaw(missionsRaw);
        

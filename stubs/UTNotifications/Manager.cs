@@ -52,6 +52,7 @@ namespace UTNotifications
 		public void ScheduleNotification(DateTime triggerDateTime, string title, string text, int id, IDictionary<string, string> userData, string notificationProfile)
 		{
 			Scheduled[id] = (triggerDateTime, title, text);
+			Console.WriteLine("Notification " + id + " scheduled for " + triggerDateTime.ToString("u") + ": " + text);
 		}
 
 		/// <summary>The stand-in's own: the player clicks the notification with this id.</summary>

@@ -135,6 +135,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>()
+		{
+			return components.Where(c => !c.destroyed).OfType<T>().ToArray();
+		}
+
 		public Component GetComponent(string type)
 		{
 			foreach (Component c in components)

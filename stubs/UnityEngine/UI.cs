@@ -30,6 +30,11 @@ namespace UnityEngine
 		{
 			get { return new UIVertex { color = Color.white }; }
 		}
+
+		public override string ToString()
+		{
+			return position.ToString();
+		}
 	}
 }
 
