@@ -27,6 +27,7 @@ public abstract class Play : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
+		Environment.SetEnvironmentVariable("PARSE_CONFIG_FILE", null);
 	}
 
 	/// <summary>Unity loads the "Core" object with Init and runs the first frame.</summary>
@@ -34,6 +35,23 @@ public abstract class Play : IDisposable
 	{
 		new GameObject("Core").AddComponent<Init>();
 		Frames(1);
+	}
+
+	/// <summary>The player quits; the next launch starts at this mission.</summary>
+	protected static void QuitAtMission(int id)
+	{
+		Engine.Quit();
+		PlayerPrefs.SetInt("MissionManager.CurrentMissionID", id);
+	}
+
+	/// <summary>The remote config the Parse stand-in serves.</summary>
+	protected static string RemoteConfig(string json)
+	{
+		string file = Path.Combine(Application.persistentDataPath, "config.json");
+		Directory.CreateDirectory(Application.persistentDataPath);
+		File.WriteAllText(file, json);
+		Environment.SetEnvironmentVariable("PARSE_CONFIG_FILE", file);
+		return file;
 	}
 
 	protected static void Frames(int n)

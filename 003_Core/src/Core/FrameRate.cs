@@ -65,6 +65,7 @@ public class FrameRate : Singleton<FrameRate>
 						PlayerPrefs.SetFloat (FrameRate.PlayerPrefsStrings.GAME_VERSION, BuildInfo.Instance.GetVersion ());
 						PlayerPrefs.SetInt (FrameRate.PlayerPrefsStrings.BUILD_NUMBER, BuildInfo.Instance.GetBuildNumber ());
 						PlayerPrefs.SetInt (FrameRate.PlayerPrefsStrings.NUMBER_OF_FPS_RUNS, 0);
+						numberOfFPSRuns = 0;
 						PlayerPrefs.SetFloat (FrameRate.PlayerPrefsStrings.MAX_FPS, 0);
 						PlayerPrefs.SetFloat (FrameRate.PlayerPrefsStrings.MIN_FPS, 0);
 				}
