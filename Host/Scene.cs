@@ -192,10 +192,10 @@ public static class Scene
 		feedbackText.feedbackText.AddComponent<Animator>();
 		startActive.AddRange(new[] { human, crash, camTarget, cam, sky, cops, feedback });
 
-		GameObject drone = Make("Drone", null, new Vector3(0, 0, 0));
-		Add<Animator>(drone);
+		GameObject riderRoot = Make("Rider");
+		GameObject drone = Child(riderRoot, "Drone", typeof(Animator));
+		drone.transform.localPosition = new Vector3(0, 3, 0);
 		GameObject mesh = Child(drone, "Scooter_Mesh");
-		mesh.transform.localPosition = new Vector3(0, 3, 0);
 		GameObject colliderPosition = Child(mesh, "ColliderPosition");
 		GameObject joint = Child(mesh, "Joint");
 		GameObject model3d = Child(mesh, "Model");
@@ -218,8 +218,8 @@ public static class Scene
 		uiManager.crashCharacters = crashCharacters;
 		Fill(uiManager);
 
-		droneScript rider = Add<droneScript>(drone);
-		rider.droneDum = mesh.transform;
+		droneScript rider = Add<droneScript>(riderRoot);
+		rider.droneDum = drone.transform;
 		rider.banko = drone.transform;
 		rider.joint = joint.transform;
 		rider.camTarget = camTarget.transform;
@@ -239,7 +239,7 @@ public static class Scene
 		rider.mask = 1 << GroundLayer;
 		rider.speed = 10;
 		Fill(rider);
-		startActive.Add(drone);
+		startActive.Add(riderRoot);
 
 		// Pickups, obstacles and scenery, placed on the road ahead of and behind the rider
 		foreach (var (name, position) in new[] { ("Coin", new Vector3(0, 3, 5)), ("CoinFar", new Vector3(18, 3, 60)), ("CoinBehind", new Vector3(0, 3, -95)) })

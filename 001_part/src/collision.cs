@@ -17,7 +17,7 @@ public class collision : MonoBehaviour
 	{
 		if (other.GetComponent(typeof(RampScript)))
 		{
-			droneScript drone = (droneScript)((UiManager)GameObject.Find("UIManager").GetComponent(typeof(UiManager))).drone.GetComponent(typeof(droneScript));
+			droneScript drone = (droneScript)((UiManager)GameObject.Find("UIManager").GetComponent(typeof(UiManager))).drone.transform.GetComponentInParent(typeof(droneScript));
 			drone.StartCoroutine(drone.Rampjum());
 			return;
 		}
