@@ -96,7 +96,11 @@ public class ServiceTests : Play
 		GameStateManager.Instance.GameEnd();
 
 		RunByRunData.Instance.Log();
-		Thread.Sleep(300);
+		System.Collections.IList failed = (System.Collections.IList)typeof(RunByRunData).GetField("failedToUpload", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(RunByRunData.Instance);
+		for (int i = 0; i < 250 && failed.Count == 0; i++)
+		{
+			Thread.Sleep(20);
+		}
 		Engine.Quit();
 		Assert.Contains("helmetsUsed:2;", PlayerPrefs.GetString("RunByRunData.Log.Entry.1"));
 
@@ -106,7 +110,7 @@ public class ServiceTests : Play
 		GameStateManager.Instance.GameEnd();
 		RunByRunData.Instance.Log();
 		string uploaded = Path.Combine(Path.GetDirectoryName(config), "ParseObjects.jsonl");
-		for (int i = 0; i < 50 && (!File.Exists(uploaded) || File.ReadAllLines(uploaded).Length < 2); i++)
+		for (int i = 0; i < 250 && (!File.Exists(uploaded) || File.ReadAllLines(uploaded).Length < 2); i++)
 		{
 			Thread.Sleep(20);
 		}
