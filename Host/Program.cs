@@ -80,7 +80,7 @@ public static class Program
 			case "show":
 				GameObject shown = Find(words[1]);
 				Console.WriteLine("  " + shown.name + (shown.activeInHierarchy ? "" : " (hidden)") + " at " + shown.transform.position + ", " + shown.transform.childCount + " children");
-				foreach (Component c in shown.GetComponents<Component>().Where(c => !(c is Transform)))
+				foreach (Component c in shown.GetComponents<Component>().Where(c => !(c is Transform) && !(c is Text)))
 				{
 					Console.WriteLine("  " + c.GetType().Name + ": " + string.Join(" ", c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
 						.Where(f => f.FieldType.IsPrimitive || f.FieldType == typeof(string))

@@ -1,5 +1,6 @@
-// Stands in for an Android device: Java objects keep what is set on them, a java.io.File answers
-// "exists" from the file system, and startActivity prints the intent it was given.
+// Stands in for the Unity engine's Java bridge on an Android device: Java objects keep what is set
+// on them, a java.io.File answers "exists" from the file system, and startActivity prints the
+// intent it was given.
 using System;
 using System.Collections.Generic;
 using System.IO;

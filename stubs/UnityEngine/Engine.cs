@@ -45,6 +45,7 @@ namespace UnityEngine
 			}
 			if (frame == 1)
 			{
+				Broadcast("OnApplicationPause", false);
 				Broadcast("OnApplicationFocus", true);
 			}
 			foreach (Behaviour b in Behaviours())
