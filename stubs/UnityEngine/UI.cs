@@ -24,11 +24,10 @@ namespace UnityEngine
 	{
 		public Vector3 position;
 		public Vector2 uv0;
-		public Color color;
 
 		public static UIVertex simpleVert
 		{
-			get { return new UIVertex { color = Color.white }; }
+			get { return new UIVertex(); }
 		}
 
 		public override string ToString()

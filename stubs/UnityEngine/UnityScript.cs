@@ -20,11 +20,6 @@ namespace UnityScript.Lang
 				items[index] = value;
 			}
 		}
-
-		public int length
-		{
-			get { return items.Count; }
-		}
 	}
 }
 
