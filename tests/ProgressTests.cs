@@ -163,6 +163,23 @@ public class ProgressTests : Play
 	}
 
 	[Fact]
+	public void OldSavedKeysMigrateOnTheFirstLaunchOfThisVersion()
+	{
+		PlayerPrefs.SetInt("Character", 2);
+		PlayerPrefs.SetInt("Character3", 1);
+		PlayerPrefs.SetInt("scooter2", 1);
+
+		Launch();
+
+		Assert.Equal(2, CharacterManager.Instance.SelectedCharacter.ID);
+		Assert.False(PlayerPrefs.HasKey("Character3"));
+		Engine.Quit();
+		Launch();
+		Assert.True(CharacterManager.Instance[2].IsUnlocked);
+		Assert.True(VehicleManager.Instance[1].IsUnlocked);
+	}
+
+	[Fact]
 	public void VehiclesAndHelmetsUnlockForCoinsAndABoughtHelmetCountsForMissions()
 	{
 		Launch();

@@ -278,6 +278,23 @@ public class RidingTests : Play
 	}
 
 	[Fact]
+	public void TheRoadTakesEachLevelsSpeedAsTheRunGoesOn()
+	{
+		Ride();
+		roadManager road = Scene.Get("RoadManager").GetComponent<roadManager>();
+		Assert.Equal(2f, road.speed);
+
+		Frames(1620);
+
+		Assert.Equal(1, LevelManager.Instance.CurrentLevelIndex);
+		Assert.Equal(2.5f, road.speed);
+		GameStateManager.Instance.GameEnd();
+		GameStateManager.Instance.GameStart();
+		Assert.Equal(0, LevelManager.Instance.CurrentLevelIndex);
+		Assert.Equal(2f, road.speed);
+	}
+
+	[Fact]
 	public void FeedbackTextsComeFromTheLinesOfTheirMoment()
 	{
 		Ride();

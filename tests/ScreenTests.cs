@@ -159,6 +159,17 @@ public class ScreenTests : Play
 		Assert.Equal("1.6 (441)", settings.gameVersion.text);
 		Assert.True(Active("SettingsScreen/soundOff"));
 
+		StringWriter printed = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(printed);
+		settings.showLegal();
+		settings.showPrivacy();
+		settings.visitWiki();
+		settings.visitForum();
+		Console.SetOut(console);
+		Assert.Equal(4, printed.ToString().Split('\n').Count(l => l.StartsWith("OpenURL: http://www.studio.example/")));
+		Assert.Contains("privacypolicy.html", printed.ToString());
+
 		settings.toggleSound();
 		settings.toggleMusic();
 		settings.toggleTutorial();
