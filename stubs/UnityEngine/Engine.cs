@@ -17,7 +17,7 @@ namespace UnityEngine
 		static long frame;
 
 		/// <summary>Raised by Reset and Quit, so the SDK stand-ins drop their state too.</summary>
-		public static event Action OnReset;
+		internal static event Action OnReset;
 
 		internal static IEnumerable<GameObject> Objects
 		{
