@@ -80,7 +80,7 @@ public static class Scene
 	{
 		foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (f.GetValue(script) is UnityEngine.Object existing && existing)
+			if (f.GetValue(script) is UnityEngine.Object existing && existing || f.FieldType == typeof(Component))
 			{
 				continue;
 			}
@@ -107,7 +107,7 @@ public static class Scene
 		{
 			return Make(name, parent.transform);
 		}
-		GameObject go = Child(parent, name, type == typeof(Transform) || type == typeof(Component) ? new Type[0] : new[] { type });
+		GameObject go = Child(parent, name, type == typeof(Transform) ? new Type[0] : new[] { type });
 		return go.GetComponent(type);
 	}
 
@@ -320,8 +320,7 @@ public static class Scene
 			reward.AddComponent<Button>();
 		}
 
-		SettingsScreen settings = Fill(Add<SettingsScreen>(Make("SettingsScreen")));
-		settings.soundController = null;
+		Fill(Add<SettingsScreen>(Make("SettingsScreen")));
 
 		GameObject scoreBoard = Make("ScoreBoard");
 		Add<Animator>(scoreBoard);
