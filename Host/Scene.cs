@@ -111,11 +111,6 @@ public static class Scene
 		return go.GetComponent(type);
 	}
 
-	static T Add<T>(GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
-	}
-
 	static Sprite BlankSprite()
 	{
 		Texture2D texture = new Texture2D(4, 4);
@@ -130,25 +125,25 @@ public static class Scene
 		List<GameObject> startActive = new List<GameObject>();
 
 		GameObject core = Make("Core");
-		Add<Init>(core);
+		core.AddComponent<Init>();
 		startActive.Add(core);
 
 		// The interface that the riding scripts reach by name
 		GameObject ui = Make("UIManager");
-		UiManager uiManager = Add<UiManager>(ui);
-		Fill(Add<SoundController>(ui));
-		InGameUI inGameUI = Add<InGameUI>(ui);
+		UiManager uiManager = ui.AddComponent<UiManager>();
+		Fill(ui.AddComponent<SoundController>());
+		InGameUI inGameUI = ui.AddComponent<InGameUI>();
 		GameObject gameScreen = Make("GameScreen");
 		GameObject panel = Make("Panel", gameScreen.transform);
-		Fill(Add<GameScreen>(panel)).pauseButton.SetActive(true);
+		Fill(panel.AddComponent<GameScreen>()).pauseButton.SetActive(true);
 		panel.SetActive(true);
 		GameObject mainScreen = Make("MainScreen");
 		startActive.AddRange(new[] { ui, gameScreen, mainScreen });
 
 		GameObject road = Make("RoadManager");
-		roadManager roadMan = Add<roadManager>(road);
+		roadManager roadMan = road.AddComponent<roadManager>();
 		GameObject obstacles = Make("ObstaclesManager");
-		Add<obstacleManager>(obstacles);
+		obstacles.AddComponent<obstacleManager>();
 		GameObject ground = Make("Straight_Road_00");
 		GameObject groundBox = Child(ground, "Ground", typeof(Collider));
 		groundBox.layer = GroundLayer;
@@ -174,19 +169,19 @@ public static class Scene
 		}
 		GameObject camTarget = Make("CamTarget");
 		GameObject cam = Make("Main Camera");
-		gameCam camera = Add<gameCam>(cam);
+		gameCam camera = cam.AddComponent<gameCam>();
 		camera.target = camTarget.transform;
 		camera.move = true;
 		camera.offset = new Vector3(0, 20, -40);
 		GameObject sky = Make("SkyBox");
-		Add<SkyBoxSphere>(sky).roadman = roadMan;
+		sky.AddComponent<SkyBoxSphere>().roadman = roadMan;
 		GameObject cops = Make("Cops");
 		GameObject cop = Child(cops, "Cop", typeof(Animator));
-		Add<enemyDrones>(cops).chasingCop = cop.GetComponent<Animator>();
+		cops.AddComponent<enemyDrones>().chasingCop = cop.GetComponent<Animator>();
 		GameObject dead = Make("DeadReplacement");
-		Add<Rigidbody>(dead).isKinematic = true;
+		dead.AddComponent<Rigidbody>().isKinematic = true;
 		GameObject feedback = Make("PlayerFeedback");
-		FeedbackTextManager feedbackText = Add<FeedbackTextManager>(feedback);
+		FeedbackTextManager feedbackText = feedback.AddComponent<FeedbackTextManager>();
 		feedbackText.feedbackText = Make("FeedbackText", feedback.transform);
 		feedbackText.feedbackText.AddComponent<Text>();
 		feedbackText.feedbackText.AddComponent<Animator>();
@@ -201,13 +196,13 @@ public static class Scene
 		GameObject model3d = Child(mesh, "Model");
 
 		GameObject colliders = Make("Collider_Objects");
-		Colliders_script collidersScript = Add<Colliders_script>(colliders);
+		Colliders_script collidersScript = colliders.AddComponent<Colliders_script>();
 		collidersScript.drone = colliderPosition.transform;
-		collision front = Add<collision>(Child(colliders, "DroneFrontCollider", typeof(Collider)));
+		collision front = Child(colliders, "DroneFrontCollider", typeof(Collider)).AddComponent<collision>();
 		front.powerupCollectFX = Make("PowerupCollectFX", front.transform);
-		collisionL left = Add<collisionL>(Child(colliders, "DroneLCollider", typeof(Collider)));
-		collisionL right = Add<collisionL>(Child(colliders, "DroneRCollider", typeof(Collider)));
-		Add<CopCollider>(Child(colliders, "DroneCopCollider", typeof(Collider)));
+		collisionL left = Child(colliders, "DroneLCollider", typeof(Collider)).AddComponent<collisionL>();
+		collisionL right = Child(colliders, "DroneRCollider", typeof(Collider)).AddComponent<collisionL>();
+		Child(colliders, "DroneCopCollider", typeof(Collider)).AddComponent<CopCollider>();
 		startActive.Add(colliders);
 
 		uiManager.drone = drone;
@@ -218,7 +213,7 @@ public static class Scene
 		uiManager.crashCharacters = crashCharacters;
 		Fill(uiManager);
 
-		droneScript rider = Add<droneScript>(riderRoot);
+		droneScript rider = riderRoot.AddComponent<droneScript>();
 		rider.droneDum = drone.transform;
 		rider.banko = drone.transform;
 		rider.joint = joint.transform;
@@ -245,41 +240,41 @@ public static class Scene
 		foreach (var (name, position) in new[] { ("Coin", new Vector3(0, 3, 5)), ("CoinFar", new Vector3(18, 3, 60)), ("CoinBehind", new Vector3(0, 3, -95)) })
 		{
 			GameObject coin = Make(name, null, position);
-			ArkCellScript cell = Add<ArkCellScript>(coin);
+			ArkCellScript cell = coin.AddComponent<ArkCellScript>();
 			cell.shadow = Make("shadow", coin.transform);
 			cell.coinCollectedFX = Make("coinCollectedFX", coin.transform);
 			cell.coinCollectedFX.AddComponent<CoinCollectFX>();
 		}
 		GameObject heart = Make("Heart", null, new Vector3(0, 3, 5));
-		Add<Heart>(heart).shadow = Make("shadow", heart.transform);
+		heart.AddComponent<Heart>().shadow = Make("shadow", heart.transform);
 		foreach (var (name, z) in new[] { ("Bus", 150f), ("PassedBus", -100f) })
 		{
 			GameObject bus = Make(name, null, new Vector3(0, 0, z));
-			Add<Collider>(bus).size = new Vector3(10, 10, 30);
+			bus.AddComponent<Collider>().size = new Vector3(10, 10, 30);
 			Child(bus, "worker_Drone", typeof(Animator));
-			BusHorizontal busScript = Add<BusHorizontal>(bus);
+			BusHorizontal busScript = bus.AddComponent<BusHorizontal>();
 			busScript.obstacle = Child(bus, "obstacle");
 			busScript.setContainer(obstacles);
 		}
 		foreach (var (name, z) in new[] { ("Ramp", 30f), ("RampBehind", -5f) })
 		{
 			GameObject ramp = Make(name, null, new Vector3(0, 0, z));
-			Add<Collider>(ramp);
-			Add<RampScript>(ramp).setContainer(obstacles);
+			ramp.AddComponent<Collider>();
+			ramp.AddComponent<RampScript>().setContainer(obstacles);
 		}
 		GameObject skyDrive = Make("SkyDrive");
-		Add<SkyDrive>(skyDrive);
+		skyDrive.AddComponent<SkyDrive>();
 		GameObject exhaust = Make("Exhaust");
-		Add<ParticleSystem>(exhaust);
-		Add<ScooterExust>(exhaust);
+		exhaust.AddComponent<ParticleSystem>();
+		exhaust.AddComponent<ScooterExust>();
 		GameObject countDownPanel = Make("CountDownPanel");
 		GameObject countDown = Child(countDownPanel, "CountDown");
-		Add<CountDown>(countDown).ingameUI = inGameUI;
+		countDown.AddComponent<CountDown>().ingameUI = inGameUI;
 		startActive.AddRange(new[] { skyDrive, exhaust });
 
 		// The power-up meters and the screens, hidden until opened
 		GameObject meters = Make("PowerupMeters");
-		PowerupMeterManager meterManager = Add<PowerupMeterManager>(meters);
+		PowerupMeterManager meterManager = meters.AddComponent<PowerupMeterManager>();
 		foreach (string name in new[] { "meter2X", "meterShield", "meterMagnet", "meterSkyBoost" })
 		{
 			GameObject meter = Make(name, meters.transform);
@@ -294,18 +289,18 @@ public static class Scene
 		}
 		startActive.Add(meters);
 
-		Fill(Add<MissionScreen>(Make("MissionScreen")), 3);
-		Fill(Add<MissionStatus>(Make("MissionStatus")), 3);
+		Fill(Make("MissionScreen").AddComponent<MissionScreen>(), 3);
+		Fill(Make("MissionStatus").AddComponent<MissionStatus>(), 3);
 
-		UpgradeScreen upgrade = Fill(Add<UpgradeScreen>(Make("UpgradeScreen")), 5);
+		UpgradeScreen upgrade = Fill(Make("UpgradeScreen").AddComponent<UpgradeScreen>(), 5);
 		foreach (GameObject button in new[] { upgrade.magnetUpButton, upgrade.helmetUpButton, upgrade.skydriveUpButton, upgrade.multiplierUpButton, upgrade.skyBoostUpButton })
 		{
 			button.AddComponent<Button>();
 		}
 
 		GameObject characters = Make("CharacterScreen");
-		Add<AudioSource>(characters);
-		CharacterScreen characterScreen = Add<CharacterScreen>(characters);
+		characters.AddComponent<AudioSource>();
+		CharacterScreen characterScreen = characters.AddComponent<CharacterScreen>();
 		characterScreen.characterPanel = Child(characters, "CharacterPanel", typeof(RectTransform));
 		Fill(characterScreen, 5);
 		foreach (GameObject model in characterScreen.characterModels)
@@ -314,23 +309,23 @@ public static class Scene
 		}
 
 		GameObject daily = Make("DailyBonus");
-		DailyBonusManager dailyBonus = Fill(Add<DailyBonusManager>(daily), 7);
+		DailyBonusManager dailyBonus = Fill(daily.AddComponent<DailyBonusManager>(), 7);
 		foreach (GameObject reward in dailyBonus.dailyBonusRewardCollect)
 		{
 			reward.AddComponent<Button>();
 		}
 
-		Fill(Add<SettingsScreen>(Make("SettingsScreen")));
+		Fill(Make("SettingsScreen").AddComponent<SettingsScreen>());
 
 		GameObject scoreBoard = Make("ScoreBoard");
-		Add<Animator>(scoreBoard);
-		Add<ScoreBoardScreen>(scoreBoard);
-		ScoreboardResize resize = Fill(Add<ScoreboardResize>(Make("ScoreboardResize")));
+		scoreBoard.AddComponent<Animator>();
+		scoreBoard.AddComponent<ScoreBoardScreen>();
+		ScoreboardResize resize = Fill(Make("ScoreboardResize").AddComponent<ScoreboardResize>());
 		resize.scoreTutorialPanel1.AddComponent<Text>();
 
 		GameObject leaderboard = Make("Leaderboard");
-		Add<RectTransform>(leaderboard);
-		FakeLeaderboard board = Fill(Add<FakeLeaderboard>(leaderboard), 4);
+		leaderboard.AddComponent<RectTransform>();
+		FakeLeaderboard board = Fill(leaderboard.AddComponent<FakeLeaderboard>(), 4);
 		foreach (GameObject player in board.players)
 		{
 			player.SetActive(true);
@@ -340,19 +335,19 @@ public static class Scene
 			Child(player, "Photo", typeof(Image));
 		}
 		board.playerIconList = Enumerable.Range(0, 5).Select(i => BlankSprite()).ToArray();
-		ScoreboardBackground background = Add<ScoreboardBackground>(leaderboard);
+		ScoreboardBackground background = leaderboard.AddComponent<ScoreboardBackground>();
 		background.scrollImage = Child(leaderboard, "ScrollImage", typeof(RectTransform));
 
 		GameObject alert = Make("AlertScreen");
-		AlertScreen alertScreen = Add<AlertScreen>(alert);
+		AlertScreen alertScreen = alert.AddComponent<AlertScreen>();
 		alertScreen.alertScreen = alert;
 		Fill(alertScreen);
-		Fill(Add<GenericAlertScreen>(Make("GenericAlertScreen")));
+		Fill(Make("GenericAlertScreen").AddComponent<GenericAlertScreen>());
 
 		GameObject share = Make("ShareScreenshot");
-		Add<ShareScreenshot>(share);
+		share.AddComponent<ShareScreenshot>();
 		GameObject skew = Make("SkewUI");
-		SkewUI skewUI = Add<SkewUI>(skew);
+		SkewUI skewUI = skew.AddComponent<SkewUI>();
 		skewUI.sprite = BlankSprite();
 		skewUI.rectTransform.sizeDelta = new Vector2(200, 60);
 		skewUI.leftTopH = 20;
