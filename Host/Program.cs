@@ -70,8 +70,10 @@ public static class Program
 				Frames(1);
 				break;
 			case "touch":
-				Find(words[1]).SendMessage("OnTriggerEnter", Find(words[2]).GetComponent<Collider>());
+				Collider other = Find(words[2]).GetComponent<Collider>();
+				Find(words[1]).SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
 				Frames(1);
+				Find(words[1]).SendMessage("OnTriggerExit", other, SendMessageOptions.DontRequireReceiver);
 				break;
 			case "notify":
 				UTNotifications.Manager.Instance.Click(int.Parse(words[1]));

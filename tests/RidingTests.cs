@@ -27,9 +27,13 @@ public class RidingTests : Play
 			new Touch { position = at + new Vector2(dx, dy), phase = TouchPhase.Ended, tapCount = 1 });
 	}
 
+	/// <summary>A brief contact, as the physics reports it: enter, a frame, exit.</summary>
 	static void Touch(string obj, string other)
 	{
-		Scene.Get(obj).SendMessage("OnTriggerEnter", Scene.Get(other).GetComponent<Collider>());
+		Collider collider = Scene.Get(other).GetComponent<Collider>();
+		Scene.Get(obj).SendMessage("OnTriggerEnter", collider, SendMessageOptions.DontRequireReceiver);
+		Frames(1);
+		Scene.Get(obj).SendMessage("OnTriggerExit", collider, SendMessageOptions.DontRequireReceiver);
 	}
 
 	static PowerUp Get(string name)
@@ -117,6 +121,8 @@ public class RidingTests : Play
 		Assert.True(Scene.Get("FeedbackText").activeSelf);
 		Assert.False(rider.isCrashed);
 		Frames(60);
+		Assert.False(rider.isCrashed);
+		Assert.Equal(1, rider.stumble);
 		Touch("DroneRCollider", "Bus");
 		Frames(10);
 

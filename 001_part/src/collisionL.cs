@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// A side collider of the rider: it remembers what it touched, for the stumble.
+// A side collider of the rider: it remembers what it touches, for the stumble, while the contact lasts.
 [Serializable]
 #pragma warning disable
 public class collisionL : MonoBehaviour
@@ -15,6 +15,11 @@ public class collisionL : MonoBehaviour
 	{
 		hit = true;
 		hittruck = other.gameObject;
+	}
+
+	public virtual void OnTriggerExit(Collider other)
+	{
+		hit = false;
 	}
 
 	public virtual void reset()

@@ -160,8 +160,13 @@ namespace UnityEngine
 			SendMessage(methodName, null);
 		}
 
-		/// <summary>Calls the method of that name, at any access level, on each script of this object.</summary>
 		public void SendMessage(string methodName, object value)
+		{
+			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+		}
+
+		/// <summary>Calls the method of that name, at any access level, on each script of this object.</summary>
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
 			foreach (Component c in components.ToArray())
@@ -171,7 +176,7 @@ namespace UnityEngine
 					received |= Engine.Message(behaviour, methodName, value == null ? new object[0] : new[] { value }, true);
 				}
 			}
-			if (!received)
+			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}

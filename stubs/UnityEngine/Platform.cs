@@ -8,6 +8,8 @@ namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
 	public struct Touch
 	{
 		public Vector2 position;
