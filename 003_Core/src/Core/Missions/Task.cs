@@ -31,7 +31,6 @@ namespace Core.Missions
 			this.updateType = updateType;
 			this.inOneRun = inOneRun;
 			this.score = score;
-			this.rewards = rewards;
 		}
 
 		public int Id
@@ -150,6 +149,5 @@ namespace Core.Missions
 		private UpdateType updateType;
 		private bool inOneRun;
 		private long score;
-		private List<Reward> rewards;
 	}
 }
