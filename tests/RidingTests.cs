@@ -84,6 +84,17 @@ public class RidingTests : Play
 		Assert.Equal(2, MissionManager.Instance.CurrentMission.tasks[0].Achieved);
 		Assert.Equal(2, AchievementManager.Instance.achievementJump);
 		Assert.True(rider.ducking);
+
+		// The tutorial's jump step: one swipe whose finger moves on for several frames jumps once.
+		Scene.Get("Straight_Road_00").name = "Straight_Road_Tutorial_5";
+		rider.Tlorr = 2;
+		Frames(50);
+		Vector2 at = new Vector2(360, 640);
+		Gesture(new Touch { position = at, phase = TouchPhase.Began, tapCount = 1 },
+			new Touch { position = at + new Vector2(0, 50), phase = TouchPhase.Moved, tapCount = 1 },
+			new Touch { position = at + new Vector2(0, 100), phase = TouchPhase.Moved, tapCount = 1 },
+			new Touch { position = at + new Vector2(0, 150), phase = TouchPhase.Moved, tapCount = 1 });
+		Assert.Equal(3, AchievementManager.Instance.achievementJump);
 	}
 
 	[Fact]
@@ -226,6 +237,10 @@ public class RidingTests : Play
 		Frames(1);
 		Assert.False(magnet.activeSelf);
 		Assert.Equal(slots[0].transform.position, skyBoost.transform.position);
+		// Collected again while it runs: the clock starts over with the power-up.
+		Get("Booster").Activate();
+		Frames(60);
+		Assert.InRange(skyBoost.transform.Find("Clock").GetComponent<Image>().fillAmount, 0.75f, 0.85f);
 	}
 
 	[Fact]

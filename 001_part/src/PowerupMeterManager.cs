@@ -453,8 +453,8 @@ public class PowerupMeterManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows or hides the meter to match the power-up, and while shown advances its own timer by
-    /// Time.deltaTime to set the clock fill from 1 down to 0.
+    /// Shows or hides the meter to match the power-up, and while shown takes the power-up's elapsed
+    /// time to set the clock fill from 1 down to 0.
     /// </summary>
     private void handleProgressBar(int meterId, bool active, float duration, float timeDelta)
     {
@@ -478,7 +478,7 @@ public class PowerupMeterManager : MonoBehaviour
                 meterData.lerpFactor = 1f / meterData.duration;
             }
             
-            meterData.time += Time.deltaTime;
+            meterData.time = timeDelta;
             // Example: duration 10 and time 2.5 give a fill of 0.75. The fill drops below 0 if the
             // meter stays shown past its duration, and a zero duration divides by zero.
             meterData.countdown = (meterData.duration - meterData.time) / meterData.duration;

@@ -532,7 +532,7 @@ public class droneScript : MonoBehaviour
 								strap = 0;
 								strapy = 1;
 								straptime = 0;
-								prevstrap = 1;
+								prevstrap = -1;
 								moved = true;
 								swiped = true;
 							}
@@ -627,6 +627,7 @@ public class droneScript : MonoBehaviour
 									((GameScreen)UiMan.gameScreenPanel.GetComponent(typeof(GameScreen))).pauseButtonActive(true);
 								}
 								Direction.gameObject.SetActive(false);
+								swiped = true;
 								prevjumptime = Time.time;
 								straptimeY = 0;
 								jumpdiffdown = 1;
