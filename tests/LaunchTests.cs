@@ -86,8 +86,8 @@ public class LaunchTests : Play
 
 		Assert.Equal(99, Wallet.Instance.HeadStartCount);
 		Assert.Equal(3000, Wallet.Instance.CoinCount);
-		Assert.Equal(3500, Metrics.Instance.CoinsCollected);
-		Assert.Equal(3500, AchievementManager.Instance.achievementCoin);
+		Assert.Equal(200, Metrics.Instance.CoinsCollected);
+		Assert.Equal(200, AchievementManager.Instance.achievementCoin);
 		Assert.Equal("500", PlayerPrefs.GetString("UserInfo.ArksSpent"));
 		Assert.Equal("2", PlayerPrefs.GetString("UserInfo.EMPsSpent"));
 		Assert.Equal(2, AchievementManager.Instance.achievementHeartsUsed);
@@ -156,7 +156,7 @@ public class LaunchTests : Play
 		Assert.False(update.ShouldUpdateBeForced());
 		update.SetForceUpdate(true, true, 1.7f, 450);
 		Assert.True(update.ShouldUpdateBeForced());
-		Assert.Equal("1.7450", update.GetVersionString());
+		Assert.Equal("1.7 (450)", update.GetVersionString());
 		Assert.True(UTNotifications.Manager.Instance.Scheduled.ContainsKey(Macros.FORCED_UPDATE_LOCAL_NOTIFICATION_ID));
 
 		update.SetForceUpdate(false, false, 1.7f, 450);

@@ -66,6 +66,9 @@ public class ProgressTests : Play
 		Assert.Contains(picked, p => manager.twoXMultiplierPool.Contains(p));
 		Assert.Contains(picked, p => manager.boosterPool.Contains(p));
 		Assert.All(picked.Where(p => null != p), p => Assert.False(p.activeInHierarchy));
+		GameStateManager.Instance.GameEnd();
+		GameStateManager.Instance.GameStart();
+		Assert.Contains(Enumerable.Range(0, 300).Select(i => manager.GetPowerUp()), p => manager.mysteryBoxPool.Contains(p));
 	}
 
 	[Fact]
@@ -114,6 +117,27 @@ public class ProgressTests : Play
 		GameStateManager.Instance.TutorialStart();
 		MissionManager.Instance.TrackMoveLeft(3);
 		Assert.Equal(0, mission.tasks[1].Achieved);
+	}
+
+	[Fact]
+	public void AnUpgradeLevelTaskTakesTheLevelReachedNotTheSumOfReports()
+	{
+		PlayerPrefs.SetInt("PowerUp.UpgradeLevel.SkyDrive", 1);
+		Launch();
+		QuitAtMission(16);
+		Launch();
+		foreach (Task task in MissionManager.Instance.CurrentMission.tasks.ToList())
+		{
+			task.Skip();
+		}
+		Wallet.Instance.CoinCount += 5000;
+		PowerUpManager.Instance[PowerUpManager.Instance.SkyDrive].UpgradeToNextLevel();
+		MissionManager.Instance.FlyOverUpgraded();
+
+		Task flyOver = MissionManager.Instance.CurrentMission.tasks[2];
+		Assert.Equal("Upgrade flyover to level 3", flyOver.Description);
+		Assert.Equal(2, flyOver.Achieved);
+		Assert.False(flyOver.IsComplete);
 	}
 
 	[Fact]
@@ -168,11 +192,15 @@ public class ProgressTests : Play
 		PlayerPrefs.SetInt("Character", 2);
 		PlayerPrefs.SetInt("Character3", 1);
 		PlayerPrefs.SetInt("scooter2", 1);
+		PlayerPrefs.SetInt("Helmet3", 1);
 
 		Launch();
 
 		Assert.Equal(2, CharacterManager.Instance.SelectedCharacter.ID);
 		Assert.False(PlayerPrefs.HasKey("Character3"));
+		Assert.True(CharacterManager.Instance[2].IsUnlocked);
+		Assert.True(VehicleManager.Instance[1].IsUnlocked);
+		Assert.True(HelmetManager.Instance[2].IsUnlocked);
 		Engine.Quit();
 		Launch();
 		Assert.True(CharacterManager.Instance[2].IsUnlocked);

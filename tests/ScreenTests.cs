@@ -146,6 +146,12 @@ public class ScreenTests : Play
 		Assert.True(Active("DailyBonus/dailyBonusRewardCollect1"));
 		Assert.True(Active("DailyBonus/collectedInfo0"));
 		Assert.StartsWith("23:59:", Shown("DailyBonus/dailyBonusTimer1"));
+
+		Scene.Get("DailyBonus").SetActive(false);
+		PlayerPrefs.SetString("DailyBonusManager.collectionStartTime", DateTime.UtcNow.AddHours(-49).ToBinary().ToString());
+		Open<DailyBonusManager>("DailyBonus");
+		Assert.Equal(0, daily.dayIndex);
+		Assert.True(Active("DailyBonus/dailyBonusRewardCollect0"));
 	}
 
 	[Fact]

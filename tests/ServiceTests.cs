@@ -46,6 +46,12 @@ public class ServiceTests : Play
 		Assert.Equal(1, finished);
 		Assert.Equal(1f, Time.timeScale);
 
+		RemoteConfig(Missions.Replace("\"Unity\":false", "\"Unity\":true"));
+		AdManager.Instance.UpdateAdConfiguration(ParseConfig.GetAsync().Result);
+		AdManager.Instance.ShowAd();
+		Assert.Equal(2, finished);
+		Assert.Equal(1f, Time.timeScale);
+
 		RemoteConfig(Missions);
 		ParseConfig config = ParseConfig.GetAsync().Result;
 		Assert.True(AdManager.Instance.ValidateParseData(config));
@@ -84,6 +90,8 @@ public class ServiceTests : Play
 		Assert.False(MissionManager.Instance.ValidateParseData(ParseConfig.GetAsync().Result));
 		RemoteConfig(Missions.Replace("Slide,1", "Fly,1"));
 		Assert.False(MissionManager.Instance.ValidateParseData(ParseConfig.GetAsync().Result));
+		RemoteConfig(Missions.Replace(",Move left once,MoveLeft,1,Increment,FALSE,100,Score 500,Score,500,Overwrite,TRUE,100,MysteryBox", ""));
+		Assert.False(MissionManager.Instance.ValidateParseData(ParseConfig.GetAsync().Result));
 		Assert.Equal(25, MissionManager.Instance.TotalMissionCount);
 	}
 
@@ -108,16 +116,25 @@ public class ServiceTests : Play
 		Launch();
 		GameStateManager.Instance.GameStart();
 		GameStateManager.Instance.GameEnd();
-		RunByRunData.Instance.Log();
+		// The backend takes the config but refuses the save: both rows wait for the next try.
 		string uploaded = Path.Combine(Path.GetDirectoryName(config), "ParseObjects.jsonl");
-		for (int i = 0; i < 250 && (!File.Exists(uploaded) || File.ReadAllLines(uploaded).Length < 2); i++)
+		Directory.CreateDirectory(uploaded);
+		RunByRunData.Instance.Log();
+		failed = (System.Collections.IList)typeof(RunByRunData).GetField("failedToUpload", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(RunByRunData.Instance);
+		for (int i = 0; i < 250 && failed.Count < 2; i++)
+		{
+			Thread.Sleep(20);
+		}
+		Directory.Delete(uploaded);
+		RunByRunData.Instance.Log();
+		for (int i = 0; i < 250 && (!File.Exists(uploaded) || File.ReadAllLines(uploaded).Length < 3); i++)
 		{
 			Thread.Sleep(20);
 		}
 
 		string[] rows = File.ReadAllLines(uploaded);
 		File.Delete(uploaded);
-		Assert.Equal(2, rows.Length);
+		Assert.Equal(3, rows.Length);
 		Assert.Contains(rows, r => r.Contains("\"helmetsUsed\":\"2\""));
 		Assert.All(rows, r => Assert.Contains("\"className\":\"RunByRunData\"", r));
 	}

@@ -92,8 +92,7 @@ public class AdManager : Singleton<AdManager>
 
 	void UnityShowResult (ShowResult result)
 	{
-		// Only Finished restores timeScale and raises OnAdFinished; skipped or failed results
-		// leave the game paused at timeScale 0.
+		// Only Finished raises OnAdFinished; a skipped or failed ad just restores timeScale.
 		switch (result)
 		{
 		case ShowResult.Finished:
@@ -106,6 +105,9 @@ public class AdManager : Singleton<AdManager>
 				OnAdFinished();
 			}
 
+			break;
+		default:
+			Time.timeScale = 1;
 			break;
 		}
 	}
@@ -129,17 +131,15 @@ public class AdManager : Singleton<AdManager>
 	{
 		if (true == IsAdReady())
 		{
-			// Both branches can run when both networks are enabled, each pausing time and starting
-			// its own ad.
-			if (showUnityAds)
+			// The network that IsAdReady found ready plays, Unity Ads first; only one ad starts.
+			if (showUnityAds && Advertisement.isInitialized && Advertisement.IsReady ("rewardedVideo"))
 			{
 				ShowOptions showOptions = new ShowOptions();
 				showOptions.resultCallback = UnityShowResult;
 				Time.timeScale =  0;
 				Advertisement.Show ("rewardedVideo", showOptions);
 			}
-			
-			if (showVungleAds)
+			else if (showVungleAds && Vungle.isAdvertAvailable())
 			{
 				Time.timeScale =  0;
 				Vungle.playAdWithOptions(options);

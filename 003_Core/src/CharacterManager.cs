@@ -99,6 +99,8 @@ public class CharacterManager : Singleton<CharacterManager> {
 			if(PlayerPrefs.HasKey(oldChar)) {
 				PlayerPrefs.SetInt(newChar, PlayerPrefs.GetInt(oldChar));
 				PlayerPrefs.DeleteKey(oldChar);
+				// Built again so that it reads the migrated unlock flag.
+				characters[i] = new Character(i, characters[i].Name, characters[i].Price, characters[i].Bonus);
 			}
 		}
 		

@@ -43,16 +43,16 @@ public class DailyBonusManager : MonoBehaviour {
 		} else {
 			Debug.Log("Not On first game launch");
 			//check if previous reward was collected 48 hours ago.
-			long temp = Convert.ToInt64(PlayerPrefs.GetString ("DailyBonusManager.collectionStartTime", "0"));
+			// With no collection yet the default is now, so nothing resets before the first one.
+			long temp = Convert.ToInt64(PlayerPrefs.GetString ("DailyBonusManager.collectionStartTime", DateTime.UtcNow.ToBinary ().ToString ()));
 			collectionStartTime = DateTime.FromBinary(temp);
 
-			// Subtracts now from the last collection time, so this is at least 48 only when the
-			// stored time lies 48 hours in the future; with the default "0" it is large negative
-			// and never resets.
-			if(collectionStartTime.Subtract(DateTime.UtcNow).TotalHours >= 48)
+			if(DateTime.UtcNow.Subtract(collectionStartTime).TotalHours >= 48)
 			{
 				//if not, start from first again.
 				Debug.Log("Day O resets");
+				// The reset counts from now, so it happens once and not on every later open.
+				PlayerPrefs.SetString ("DailyBonusManager.collectionStartTime", DateTime.UtcNow.ToBinary ().ToString ());
 				PlayerPrefs.SetInt ("DailyBonusManager.OnFirstLaunch",0);
 				PlayerPrefs.SetInt("DailyBonusManager.DayIndex", 0);
 				gameState = 0;

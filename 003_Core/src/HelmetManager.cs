@@ -108,6 +108,8 @@ public class HelmetManager : Singleton<HelmetManager> {
 			if(PlayerPrefs.HasKey(oldHelmet)) {
 				PlayerPrefs.SetInt(newHelmet, PlayerPrefs.GetInt(oldHelmet));
 				PlayerPrefs.DeleteKey(oldHelmet);
+				// Built again so that it reads the migrated unlock flag.
+				helmets[i] = new Helmet(i, helmets[i].Name, helmets[i].Price, helmets[i].Bonus);
 			}
 		}
 		

@@ -295,6 +295,12 @@ public class MissionManager : MissionManagerBase
                 }
             }
 
+            // three tasks of six fields each and the rewards, as CreateObjectsFromRaw reads them
+            if (tasksAndRewards.Length < 19)
+            {
+                return false;
+            }
+
             // check task types: Check if the corresponding type is available in definition. This is important since the Type strings are used to match the statistics later on.
             if (!IsValidTaskType(tasksAndRewards[1]))
             {

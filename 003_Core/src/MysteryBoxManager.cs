@@ -200,7 +200,7 @@ public class MysteryBoxManager : Singleton<MysteryBoxManager>
         // Bands by roll: 1-15 gives 1 heart, 16-20 gives 5 hearts, 21-45 gives 600 coins, 46-55
         // gives 1500 coins, 56-65 gives 500 coins, 66-70 gives 3 hearts, 71-80 gives 1500 coins
         // and 81-100 gives 1000 coins. Every box holds a single kind of reward.
-        int probability = Random.Range(1, 100);
+        int probability = Random.Range(1, 101);
         if (probability >= 1 && probability <= 15) { return new MysteryBox(0, 1, 0); }
         if (probability >= 16 && probability <= 20) { return new MysteryBox(0, 5, 0); }
         if (probability >= 21 && probability <= 45) { return new MysteryBox(600, 0, 0); }

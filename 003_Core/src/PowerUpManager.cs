@@ -38,7 +38,7 @@ public class PowerUpManager : Singleton<PowerUpManager> {
 	}
 	
 	/// <summary>
-	/// Per-level counters reset here; heartPlaced resets only at game end.
+	/// Per-level counters reset here; heartPlaced and mysteryBoxPlaced reset only at game end.
 	/// </summary>
 	public void OnLevelStart() {
         this.powerUpsPlaced = 0;
@@ -51,6 +51,7 @@ public class PowerUpManager : Singleton<PowerUpManager> {
 	
 	public void OnGameEnd() {
         this.heartPlaced = 0;
+        this.mysteryBoxPlaced = 0;
 	}
 	
 	// Count of the power-ups that have already been placed in the current Run
@@ -569,9 +570,14 @@ public class PowerUpManager : Singleton<PowerUpManager> {
                     }
                     else if (pair.Value.Equals("Heart") && heartPlaced < Singleton<LevelManager>.Instance.HeartCount)
                     {
-                        powerUpsPlaced++;
-                        heartPlaced++;
-                        return GetFreeReSpawnerFromPool();
+                        // A heart counts only when the pool has a free one to hand out.
+                        GameObject freeHeart = GetFreeReSpawnerFromPool();
+                        if (null != freeHeart)
+                        {
+                            powerUpsPlaced++;
+                            heartPlaced++;
+                        }
+                        return freeHeart;
                     }
                     else if (pair.Value.Equals("MysteryBox") && mysteryBoxPlaced < Singleton<LevelManager>.Instance.MysteryBoxCount)
                     {

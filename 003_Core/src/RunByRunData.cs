@@ -59,7 +59,7 @@ public class RunByRunData : Singleton<RunByRunData>
 
     List<Dictionary<string, string>> failedToUpload = new List<Dictionary<string, string>>();
 
-    string DUID = SystemInfo.deviceUniqueIdentifier;
+    string DUID;
     DateTime dateStamp = DateTime.UtcNow;
     string OS = "Android";
 
@@ -104,6 +104,8 @@ public class RunByRunData : Singleton<RunByRunData>
 
     void Awake() 
 	{
+        DUID = SystemInfo.deviceUniqueIdentifier;
+
         // First launch only: install date and current day start at the same instant, so ageInDays
         // counts from here.
         if (PlayerPrefs.GetInt(PlayerPrefsStrings.INSTALLED) < 1) 
@@ -266,7 +268,7 @@ public class RunByRunData : Singleton<RunByRunData>
 
                 PlayerPrefs.DeleteKey(PlayerPrefsStrings.LOG_ENTRY + i.ToString());
                 counter--;
-                PlayerPrefs.GetInt(PlayerPrefsStrings.LOG_LAST_ENTRY_ID, counter);
+                PlayerPrefs.SetInt(PlayerPrefsStrings.LOG_LAST_ENTRY_ID, counter);
                 PlayerPrefs.Save();
             }
         }
@@ -295,54 +297,73 @@ public class RunByRunData : Singleton<RunByRunData>
 
         lastId = 0;
 
-        // The new count is stored before the rows are written, so a stop partway leaves ids
-        // without keys, which the readers skip.
-        PlayerPrefs.SetInt(PlayerPrefsStrings.LOG_LAST_ENTRY_ID, failedToUpload.Count);
-
-        foreach (Dictionary<string, string> row in failedToUpload)
+        // Upload continuations add to the list from other threads, so it is read under its lock.
+        lock (failedToUpload)
         {
-            StringBuilder builder = new StringBuilder();
-            foreach (KeyValuePair<string, string> column in row)
-            {
-                builder.Append(column.Key + ":" + column.Value + ";");
-            }
-            PlayerPrefs.SetString(PlayerPrefsStrings.LOG_ENTRY + (lastId + 1).ToString(), builder.ToString());
-            lastId++;
-            PlayerPrefs.Save();
-        }
+            // The new count is stored before the rows are written, so a stop partway leaves ids
+            // without keys, which the readers skip.
+            PlayerPrefs.SetInt(PlayerPrefsStrings.LOG_LAST_ENTRY_ID, failedToUpload.Count);
 
-        failedToUpload.Clear();
+            foreach (Dictionary<string, string> row in failedToUpload)
+            {
+                StringBuilder builder = new StringBuilder();
+                foreach (KeyValuePair<string, string> column in row)
+                {
+                    builder.Append(column.Key + ":" + column.Value + ";");
+                }
+                PlayerPrefs.SetString(PlayerPrefsStrings.LOG_ENTRY + (lastId + 1).ToString(), builder.ToString());
+                lastId++;
+                PlayerPrefs.Save();
+            }
+
+            failedToUpload.Clear();
+        }
     }
 
     void UploadSingleLogEntry(Dictionary<string, string> singleRow)
     {
         try
         {
-            // Upload is attempted only once the config fetch succeeds; on failure the row goes
-            // back into failedToUpload. The continuation runs on another thread and appends to the
-            // shared list with no lock.
+            // Upload is attempted only once the config fetch succeeds; when the fetch or the save
+            // fails the row goes back into failedToUpload. The continuations run on other threads,
+            // so each upload has its own object and the shared list is changed under its lock.
             ParseConfig.GetAsync().ContinueWith(configTask =>
                 {
                     if (configTask.IsFaulted == false)
                     {
-                        runByRunDataParseObject = new ParseObject("RunByRunData");
+                        ParseObject runByRunDataParseObject = new ParseObject("RunByRunData");
 
                         foreach (KeyValuePair<string, string> column in singleRow)
                         {
                             runByRunDataParseObject.Add(column.Key, column.Value);
                         }
 
-                        runByRunDataParseObject.SaveAsync();
+                        runByRunDataParseObject.SaveAsync().ContinueWith(saveTask =>
+                            {
+                                if (saveTask.IsFaulted)
+                                {
+                                    lock (failedToUpload)
+                                    {
+                                        failedToUpload.Add(singleRow);
+                                    }
+                                }
+                            });
                     }
                     else
                     {
-                        failedToUpload.Add(singleRow);
+                        lock (failedToUpload)
+                        {
+                            failedToUpload.Add(singleRow);
+                        }
                     }
                 });
         }
         catch (Exception)
         {
-            failedToUpload.Add(singleRow);
+            lock (failedToUpload)
+            {
+                failedToUpload.Add(singleRow);
+            }
         }
     }
 
@@ -375,7 +396,7 @@ public class RunByRunData : Singleton<RunByRunData>
 
                 PlayerPrefs.DeleteKey(PlayerPrefsStrings.LOG_ENTRY + i.ToString());
                 counter--;
-                PlayerPrefs.GetInt(PlayerPrefsStrings.LOG_LAST_ENTRY_ID, counter);
+                PlayerPrefs.SetInt(PlayerPrefsStrings.LOG_LAST_ENTRY_ID, counter);
                 PlayerPrefs.Save();
             }
         }

@@ -117,6 +117,8 @@ public class VehicleManager : Singleton<VehicleManager>
 			{
                 PlayerPrefs.SetInt(stringPost, PlayerPrefs.GetInt(stringPre));
 				PlayerPrefs.DeleteKey(stringPre);
+				// Built again so that it reads the migrated unlock flag.
+				this.vehicles[i] = new Vehicle(i, this.vehicles[i].Name, this.vehicles[i].Price, this.vehicles[i].Bonus);
 			}
 		}
 	}

@@ -81,8 +81,7 @@ public class Wallet : Core.Singleton<Wallet>
         }
         set
         {
-            // Any rise counts as collected coins, including the starting grant set in
-            // OnGameFirstLaunch.
+            // Any rise counts as collected coins; the starting grant skips the setter.
             if (value > coinCount)
             {
                 long coinsCollected = value - coinCount;
@@ -299,7 +298,9 @@ public class Wallet : Core.Singleton<Wallet>
         // Values are written to PlayerPrefs directly as well as through the setters, because the
         // setters skip saving while a run is in progress.
         PlayerPrefs.SetString("Wallet.CoinCount", INITIAL_COIN_COUNT.ToString());
-        this.CoinCount = Wallet.INITIAL_COIN_COUNT;
+        // Set as Awake loads it, so the grant does not count as collected coins.
+        this.coinCount = Wallet.INITIAL_COIN_COUNT;
+        CoinCountChanged();
 
         PlayerPrefs.SetInt("Wallet.HeartCount", INITIAL_HEART_COUNT);
         this.HeartCount = Wallet.INITIAL_HEART_COUNT;

@@ -50,9 +50,8 @@ public class ForceUpdate : Singleton<ForceUpdate>
 
 		StringBuilder builder = new StringBuilder (version.ToString ());
 
-		// Appends the build straight after the version with no separator, e.g. 1.7 and 450 give
-		// "1.7450".
-		builder.Append(build.ToString ());
+		// Formatted as BuildInfo's, e.g. 1.7 and 450 give "1.7 (450)".
+		builder.Append(" (").Append(build.ToString ()).Append(")");
 		return builder.ToString ();
 	}
 

@@ -18,9 +18,10 @@ public class FrameRate : Singleton<FrameRate>
 	float minFPS;
 	bool isIgnore = false;
 
-	int w = Screen.width, h = Screen.height;
-	GUIStyle style = new GUIStyle();
-	Rect rect = new Rect(0, 0, Screen.width, Screen.height * 2 / 100);
+	// Set in OnEnable: the engine allows no Screen or GUI calls while it constructs the component.
+	int w, h;
+	GUIStyle style;
+	Rect rect;
 	float storedGameVersion;
 	int storedBuildNumber;
 
@@ -49,6 +50,10 @@ public class FrameRate : Singleton<FrameRate>
 	public void OnEnable()
 	{
 		displayString = new StringBuilder();
+		w = Screen.width;
+		h = Screen.height;
+		style = new GUIStyle();
+		rect = new Rect(0, 0, Screen.width, Screen.height * 2 / 100);
 		style.alignment = TextAnchor.UpperLeft;
 		style.fontSize = h * 2 / 100;
 		style.normal.textColor = Color.red;
