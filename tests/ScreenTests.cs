@@ -100,6 +100,11 @@ public class ScreenTests : Play
 		Assert.Equal(800, Wallet.Instance.CoinCount);
 		Assert.Equal(8, Wallet.Instance.HelmetCount);
 		Assert.True(Active("CharacterScreen/characterSelectionCircle2"));
+		// A swipe within the unlock's 0.2 s: the unlocked model still returns to its resting state.
+		Gesture(new Touch { position = new Vector2(300, 640), phase = TouchPhase.Began },
+			new Touch { position = new Vector2(400, 640), phase = TouchPhase.Ended });
+		Frames(15);
+		Assert.Equal(0, Scene.Get("CharacterScreen/characterModels2/Character/Animator").GetComponent<Animator>().GetInteger("State"));
 	}
 
 	[Fact]
@@ -122,8 +127,11 @@ public class ScreenTests : Play
 
 		Wallet.Instance.CoinCount -= 1300;
 		screen.onUpgradeHelmetButtonClicked();
+		Assert.Equal(1, PowerUpManager.Instance[PowerUpManager.Instance.Shield].CurrentUpgradeLevel);
+		Assert.Equal(0, Wallet.Instance.CoinCount);
+		screen.onUpgradeHelmetButtonClicked();
 		Assert.True(Active("UpgradeScreen/NotEnoughCoins"));
-		Assert.Equal(0, PowerUpManager.Instance[PowerUpManager.Instance.Shield].CurrentUpgradeLevel);
+		Assert.Equal(1, PowerUpManager.Instance[PowerUpManager.Instance.Shield].CurrentUpgradeLevel);
 	}
 
 	[Fact]

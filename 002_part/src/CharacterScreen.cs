@@ -277,13 +277,14 @@ public class CharacterScreen : MonoBehaviour
 
 	private IEnumerator SetUnlockAnimation()
 	{
-		
-		(characterModels [focusedCharacterIndex].transform.FindChild ("Character/Animator").GetComponent<Animator> ()).SetInteger ("State",1);
+		// The model unlocked now, even if another character is focused before the reset.
+		int unlockedIndex = focusedCharacterIndex;
+		(characterModels [unlockedIndex].transform.FindChild ("Character/Animator").GetComponent<Animator> ()).SetInteger ("State",1);
 		if(characterUnlockFX){
 			characterUnlockFX.SetActive(true);
 		}
 		// The unlock state is held for 0.2 s before the model's animator returns to state 0.
 		yield return new WaitForSeconds(0.2f);
-		(characterModels [focusedCharacterIndex].transform.FindChild ("Character/Animator").GetComponent<Animator> ()).SetInteger ("State",0);
+		(characterModels [unlockedIndex].transform.FindChild ("Character/Animator").GetComponent<Animator> ()).SetInteger ("State",0);
 	}
 }

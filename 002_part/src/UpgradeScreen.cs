@@ -53,7 +53,7 @@ public class UpgradeScreen : MonoBehaviour {
 		}
 		catch(PowerUp.FullyUpgradedException e)
 		{
-            magnetUpDuration.text = "I";
+            magnetUpDuration.text = string.Empty;
 		}
 		try
 		{
@@ -279,13 +279,13 @@ public class UpgradeScreen : MonoBehaviour {
 
 	/// <summary>
 	/// The old level is read before upgrading so the event names the step, e.g. level 2 logs
-	/// "Upgrade_Magnet_2_3". Coins must exceed the cost, so a balance exactly equal to it counts as
-	/// short. A short balance logs the same name with "_NER" and shows the not-enough-coins popup.
+	/// "Upgrade_Magnet_2_3". Coins must cover the cost; a short balance logs the same name with
+	/// "_NER" and shows the not-enough-coins popup.
 	/// </summary>
 	public void onUpgradeMagnetButtonClicked()
 	{
         int oldLevel = PowerUpManager.Instance[PowerUpManager.Instance.Magnet].CurrentUpgradeLevel;
-		if(Wallet.Instance.CoinCount > PowerUpManager.Instance[PowerUpManager.Instance.Magnet].NextUpgradeCost())
+		if(Wallet.Instance.CoinCount >= PowerUpManager.Instance[PowerUpManager.Instance.Magnet].NextUpgradeCost())
 		{
 			GameAnalytics.NewDesignEvent("Events:UI Flows:Upgrades:Events:Upgrade_Magnet_"+
                 oldLevel + "_" + (oldLevel + 1)
@@ -305,8 +305,8 @@ public class UpgradeScreen : MonoBehaviour {
 	public void onUpgradeHelmetButtonClicked()
 	{
         int oldLevel = PowerUpManager.Instance[PowerUpManager.Instance.Shield].CurrentUpgradeLevel;
-		// Same rule as the magnet upgrade: a balance equal to the cost counts as short.
-		if(Wallet.Instance.CoinCount > PowerUpManager.Instance[PowerUpManager.Instance.Shield].NextUpgradeCost())
+		// Same rule as the magnet upgrade.
+		if(Wallet.Instance.CoinCount >= PowerUpManager.Instance[PowerUpManager.Instance.Shield].NextUpgradeCost())
 		{
 			GameAnalytics.NewDesignEvent("Events:UI Flows:Upgrades:Events:Upgrade_Helmet_"+
                 oldLevel + "_" + (oldLevel + 1)
@@ -327,7 +327,7 @@ public class UpgradeScreen : MonoBehaviour {
 	{
         int oldLevel = PowerUpManager.Instance[PowerUpManager.Instance.SkyDrive].CurrentUpgradeLevel;
 		// Same rule as the magnet upgrade, but events are named "FlyOver" rather than SkyDrive.
-		if(Wallet.Instance.CoinCount > PowerUpManager.Instance[PowerUpManager.Instance.SkyDrive].NextUpgradeCost())
+		if(Wallet.Instance.CoinCount >= PowerUpManager.Instance[PowerUpManager.Instance.SkyDrive].NextUpgradeCost())
 		{
 			GameAnalytics.NewDesignEvent("Events:UI Flows:Upgrades:Events:Upgrade_FlyOver_"+
                 oldLevel + "_" + (oldLevel + 1)
@@ -350,7 +350,7 @@ public class UpgradeScreen : MonoBehaviour {
 	public void onUpgradeMultiplierButtonClicked()
 	{
         int oldLevel = PowerUpManager.Instance[PowerUpManager.Instance.TwoXMultiplier].CurrentUpgradeLevel;
-        if (Wallet.Instance.CoinCount > PowerUpManager.Instance[PowerUpManager.Instance.TwoXMultiplier].NextUpgradeCost())
+        if (Wallet.Instance.CoinCount >= PowerUpManager.Instance[PowerUpManager.Instance.TwoXMultiplier].NextUpgradeCost())
 		{
 			GameAnalytics.NewDesignEvent("Events:UI Flows:Upgrades:Events:Upgrade_Multiplier_"+
                 oldLevel + "_" + (oldLevel + 1)
@@ -372,9 +372,9 @@ public class UpgradeScreen : MonoBehaviour {
 	public void onUpgradeSkyBoostButtonClicked()
 	{
 		int oldLevel = PowerUpManager.Instance[PowerUpManager.Instance.HeadStart].CurrentUpgradeLevel;
-        if (Wallet.Instance.CoinCount > PowerUpManager.Instance[PowerUpManager.Instance.HeadStart].NextUpgradeCost())
+        if (Wallet.Instance.CoinCount >= PowerUpManager.Instance[PowerUpManager.Instance.HeadStart].NextUpgradeCost())
 		{
-			GameAnalytics.NewDesignEvent("Event:UI Flows:Upgrades:Events:Upgrade_SkyBoost_"+
+			GameAnalytics.NewDesignEvent("Events:UI Flows:Upgrades:Events:Upgrade_SkyBoost_"+
                oldLevel + "_" + (oldLevel + 1)
                 );
 			PowerUpManager.Instance[PowerUpManager.Instance.HeadStart].UpgradeToNextLevel();
