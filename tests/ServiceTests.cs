@@ -95,6 +95,12 @@ public class ServiceTests : Play
 		Assert.Equal(25, MissionManager.Instance.TotalMissionCount);
 	}
 
+	/// <summary>The rows the run log holds for its next try.</summary>
+	static System.Collections.IList FailedRows()
+	{
+		return (System.Collections.IList)typeof(RunByRunData).GetField("failedToUpload", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(RunByRunData.Instance);
+	}
+
 	[Fact]
 	public void TheRunLogUploadsEachRunAndKeepsFailedRowsForTheNextTry()
 	{
@@ -104,8 +110,7 @@ public class ServiceTests : Play
 		GameStateManager.Instance.GameEnd();
 
 		RunByRunData.Instance.Log();
-		System.Collections.IList failed = (System.Collections.IList)typeof(RunByRunData).GetField("failedToUpload", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(RunByRunData.Instance);
-		for (int i = 0; i < 250 && failed.Count == 0; i++)
+		for (int i = 0; i < 250 && FailedRows().Count == 0; i++)
 		{
 			Thread.Sleep(20);
 		}
@@ -120,8 +125,7 @@ public class ServiceTests : Play
 		string uploaded = Path.Combine(Path.GetDirectoryName(config), "ParseObjects.jsonl");
 		Directory.CreateDirectory(uploaded);
 		RunByRunData.Instance.Log();
-		failed = (System.Collections.IList)typeof(RunByRunData).GetField("failedToUpload", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(RunByRunData.Instance);
-		for (int i = 0; i < 250 && failed.Count < 2; i++)
+		for (int i = 0; i < 250 && FailedRows().Count < 2; i++)
 		{
 			Thread.Sleep(20);
 		}

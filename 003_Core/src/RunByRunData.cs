@@ -30,8 +30,6 @@ public class RunByRunData : Singleton<RunByRunData>
         public const string LOG_ENTRY = "RunByRunData.Log.Entry.";
     }
 
-    ParseObject runByRunDataParseObject;
-
     double ageInDays;
 
     public long runDistance;
